@@ -62,12 +62,11 @@ public class Boulder : MonoBehaviour {
 					CameraControl.shake = true;
 					CameraControl.shakeTime = 0.25f;
 					CameraControl.shakeDistance = 0.002f;
-				}
-					// Every bounce gets the stronger 0.005 shake; on the third bounce this
-					// overwrites the 0.002 set just above.
+				} else {
 					CameraControl.shake = true;
 					CameraControl.shakeTime = 0.25f;
 					CameraControl.shakeDistance = 0.005f;
+				}
 			} else {
 				// After three bounces the boulder stays grounded and speeds up backward along its
 				// local z, to at most -5.
