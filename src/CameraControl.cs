@@ -191,6 +191,10 @@ public class CameraControl : MonoBehaviour {
 			Admob.Instance().loadInterstitial();
 		}
 	}
+	// The ad outlives the scene, so a destroyed camera stops listening to it.
+	void OnDestroy(){
+		Admob.Instance().interstitialEventHandler -= onInterstitialEvent;
+	}
 
 
 	// Quake!

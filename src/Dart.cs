@@ -36,10 +36,10 @@ public class Dart : MonoBehaviour {
 		// Kill player.
 		if (Vector3.Distance(playerTransform.position, myTransform.position) < 0.4f) {
 			if (hitSound) {
-				GetComponent<AudioSource>().PlayOneShot(hitSound);
+				// Played at the dart's position, so destroying the dart does not cut it off.
+				AudioSource.PlayClipAtPoint(hitSound, myTransform.position);
 			}
 			Player.dead = true;
-			// The object is destroyed right after the hit sound starts.
 			Destroy(this.gameObject);
 		}
 	}

@@ -65,6 +65,7 @@ namespace UnityEngine {
 		}
 
 		private static void Remove (GameObject obj) {
+			obj.components.OfType<MonoBehaviour>().ToList().ForEach(b => Call(b, "OnDestroy"));
 			obj.destroyed = true;
 			objects.Remove(obj);
 			obj.transform.children.ForEach(c => Remove(c.gameObject));

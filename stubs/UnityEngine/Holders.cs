@@ -60,6 +60,9 @@ namespace UnityEngine {
 
 		public void PlayOneShot (AudioClip clip) {
 		}
+
+		public static void PlayClipAtPoint (AudioClip clip, Vector3 position) {
+		}
 	}
 
 	public static class AudioListener {
