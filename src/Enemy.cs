@@ -35,7 +35,7 @@ public class Enemy : MonoBehaviour {
 	}
 	public EnemyType enemyType = EnemyType.Spider;
 
-	// Use this for initializtion
+	// Use this for initialization
 	void Start () {
 		myTransform = transform;
 
