@@ -10,10 +10,10 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of shared/jobs.md, each on the example's level run by the engine stand-in, then
-/// the rules that the jobs rest on.
+/// One test for each thing the game does, each on the example's level run by the engine stand-in,
+/// then the rules that they rest on.
 /// </summary>
-public class JobTests {
+public class GameTests {
 
 	private const float frame = 1 / 60f;
 
